@@ -1,5 +1,4 @@
 using ReflectionStudio.Components.UserControls;
-using ReflectionStudio.Core.Database;
 using ReflectionStudio.Core.Events;
 using ReflectionStudio.Core.Helpers;
 using System;
@@ -45,6 +44,7 @@ namespace WPFExcelReport
         public INTEXDataSet setWorker = new INTEXDataSet();
         DataSet setANINFOR = new DataSet();
         private string LASTINVDATE;
+        DatePicker dateChooser;
         public WGGINV()
         {
             InitializeComponent();
