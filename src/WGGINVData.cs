@@ -309,9 +309,8 @@ namespace WPFExcelReport
                    currentInv.lastQtyMtr += qtyMtr;
                    currentInv.LastPcNum += pcNum;
                }
-               // ENDQTY is rounded to whole metres while STARTQTY keeps two decimals, e.g. 12.34 +
-               // 5.5 gives STARTQTY 12.34 and ENDQTY 18.
-               dwWBBEW["ENDQTY"] = Math.Round(currentInv.lastQtyMtr);
+               // ENDQTY keeps two decimals as STARTQTY does, so it equals the next row's STARTQTY.
+               dwWBBEW["ENDQTY"] = Math.Round(currentInv.lastQtyMtr, 2);
                dwWBBEW["ENDPCNUM"] = currentInv.LastPcNum;
 
            }
@@ -449,10 +448,8 @@ namespace WPFExcelReport
             foreach (WBInventory wbinv in ListWBInventory)
             {
                 flagUpdate = false;
-                // The == comparisons here are between object and string, so they test reference
-                // equality, not text.
                 var invList = from DataRow dwInv in tbWBDATINV.AsEnumerable()
-                              where (dwInv["INVDATE"] == InvDate&&dwInv["ARTICLE"] == wbinv.Article && dwInv["WBBLO"] == wbinv.WBBLO && dwInv["WBBDPART"] == wbinv.WBBDPART)
+                              where (dwInv["INVDATE"].ToString() == InvDate&&dwInv["ARTICLE"].ToString() == wbinv.Article && dwInv["WBBLO"].ToString() == wbinv.WBBLO && dwInv["WBBDPART"].ToString() == wbinv.WBBDPART)
                               select dwInv;
 
                 foreach (DataRow dwInv in invList)
@@ -498,7 +495,7 @@ namespace WPFExcelReport
             {
                 flagUpdate = false;
                 var invList = from DataRow dwInv in tbWBDATINV.AsEnumerable()
-                              where (dwInv["INVDATE"] == wbinv.INVDATE && dwInv["ARTICLE"] == wbinv.Article && dwInv["WBBLO"] == wbinv.WBBLO && dwInv["WBBDPART"] == wbinv.WBBDPART)
+                              where (dwInv["INVDATE"].ToString() == wbinv.INVDATE && dwInv["ARTICLE"].ToString() == wbinv.Article && dwInv["WBBLO"].ToString() == wbinv.WBBLO && dwInv["WBBDPART"].ToString() == wbinv.WBBDPART)
                               select dwInv;
 
                 foreach (DataRow dwInv in invList)
