@@ -19,7 +19,7 @@ namespace ExcelX.ExcelLib
         public ExcelApplication _app = new ExcelApplication();
         public string Company;
         public string strExcelFile;
-        public string ReportPath = @"C:\intex.w\Report\";
+        private const string ReportPath = @"C:\intex.w\Report\";
         private HSSFWorkbook workbook;
         private ISheet sheet;
         private string fileName;
