@@ -28,7 +28,6 @@ namespace ExcelX.ExcelLib
         {
             using (FileStream fs = File.OpenRead(template))
                 workbook = new HSSFWorkbook(fs);
-            sheet = workbook.GetSheetAt(workbook.ActiveSheetIndex);
         }
 
         // Copies the active sheet of the template into a new sheet, sheetName, which takes the

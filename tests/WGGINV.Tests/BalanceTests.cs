@@ -1,5 +1,4 @@
 using System.Data;
-using System.IO;
 using System.Linq;
 using WPFExcelReport;
 using Xunit;
@@ -20,8 +19,7 @@ namespace WGGINV.Tests
         [Fact]
         public void SavingAMonthTwiceKeepsOneRowEachAndTheNextMonthStartsFromIt()
         {
-            Ledger ledger = new Ledger(QueryTests.Rows);
-            File.WriteAllText(Ledger.InvFile, QueryTests.October);
+            Ledger ledger = new Ledger(QueryTests.Rows, QueryTests.October);
             WGGINVData data = ledger.Data();
             for (int i = 0; i < 2; i++)
             {
@@ -39,8 +37,7 @@ namespace WGGINV.Tests
         [Fact]
         public void RegenerateReplacesLastMonthByTheStockRolledBack()
         {
-            Ledger ledger = new Ledger(QueryTests.Rows);
-            File.WriteAllText(Ledger.InvFile, QueryTests.October);
+            Ledger ledger = new Ledger(QueryTests.Rows, QueryTests.October);
             WGGINVData data = ledger.Data();
             data.flagRegenerateLastMonthData = true;
 

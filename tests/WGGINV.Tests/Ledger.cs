@@ -15,9 +15,9 @@ namespace WGGINV.Tests
         public const string InvFile = @"C:\intex.w\Report\Warehouse\WBDATINV.xml";
         public readonly IntexReptServBLClient proxy;
 
-        public Ledger(string rows)
+        public Ledger(string rows, string stored)
         {
-            File.Delete(InvFile);
+            File.WriteAllText(InvFile, stored);
             File.Delete("ledger.db");
             proxy = new IntexReptServBLClient("ledger.db");
             proxy.GetDataSet(File.ReadAllText("schema.sql") + rows);

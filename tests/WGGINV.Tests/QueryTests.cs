@@ -1,5 +1,4 @@
 using System.Data;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -23,8 +22,7 @@ INSERT INTO WBBEW VALUES ('R1','R','ART1','RED','01','L1',20261103,'10',20000,'B
         [Fact]
         public void QueryBalancesTheMonthFromTheStoredBalance()
         {
-            Ledger ledger = new Ledger(Rows);
-            File.WriteAllText(Ledger.InvFile, October);
+            Ledger ledger = new Ledger(Rows, October);
 
             DataSet result = ledger.Data().BuildWBBST(Ledger.Month("202611", "202610", "20261130"));
 

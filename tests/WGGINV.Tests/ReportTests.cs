@@ -20,8 +20,7 @@ namespace WGGINV.Tests
         [InlineData("DirectPrint")]
         public void ReportWritesTheMovementsUnderTheTemplateCaptions(string printType)
         {
-            Ledger ledger = new Ledger(QueryTests.Rows);
-            File.WriteAllText(Ledger.InvFile, QueryTests.October);
+            Ledger ledger = new Ledger(QueryTests.Rows, QueryTests.October);
             File.Copy(Path.Combine("Report", "ZENVAREL", "ZENVARELInventory.xls"), @"C:\intex.w\Report\ZENVAREL\ZENVARELInventory.xls", true);
             File.Delete(Output);
             INTEXDataSet setUI = new INTEXDataSet();
