@@ -56,6 +56,8 @@ namespace WPFExcelReport
             ListWBInventory = new ArrayList();
 
             BuildTrisList();
+            // The stored balances' table, as the constructor without parameters makes it.
+            setWBDATINV = new WGGINVData().setWBDATINV;
 
         }
 
@@ -95,9 +97,9 @@ namespace WPFExcelReport
             ListTris.Add(tris);
             tris = new TrisType("40", "-", "等级修改减少");
             ListTris.Add(tris);
-            tris = new TrisType("41", "-", "等级修改增加");
+            tris = new TrisType("41", "+", "等级修改增加");
             ListTris.Add(tris);
-            tris = new TrisType("42", "+", "库存修正减少");
+            tris = new TrisType("42", "-", "库存修正减少");
             ListTris.Add(tris);
             tris = new TrisType("43", "+", "库存修正增加");
             ListTris.Add(tris);
@@ -187,7 +189,7 @@ namespace WPFExcelReport
                    double InvQtyMtr;
                     // Rows are processed in SQL order (article, booking date, document), so each
                     // row's start quantity is the previous row's end quantity for the same
-                    // article-part.
+                    // article, lot and part.
                     foreach (DataRow dwWBBEW in tb.Rows)
                     {
                         var strField="ARTICLE";                        
@@ -220,6 +222,7 @@ namespace WPFExcelReport
             catch (Exception e)
             {
                 Tracer.Error(e.StackTrace, e);
+                throw;
             }
             return dsResult;
 
@@ -265,7 +268,7 @@ namespace WPFExcelReport
            {
                //查找前一工作日汇总记录的进出数量及转运记录的进出数量
                var wbinvList = from WBInventory wbinv in ListWBInventory
-                               where (wbinv.INVDATE == LASTINVDATE&&wbinv.Article == Article && wbinv.WBBDPART == WBBDPART)
+                               where (wbinv.INVDATE == LASTINVDATE&&wbinv.Article == Article && wbinv.WBBLO == WBBLO && wbinv.WBBDPART == WBBDPART)
                                select wbinv;
 
                foreach (WBInventory wbinv in wbinvList)
@@ -273,7 +276,7 @@ namespace WPFExcelReport
 
                    currentInv = wbinv;
                }
-               // A first movement for an unseen article-part starts from zero and adds a new
+               // A first movement for an unseen article, lot and part starts from zero and adds a new
                // entry, so SaveINVQty or SaveAsInv will write it back as a new row.
                if (currentInv == null)
                {
@@ -435,11 +438,15 @@ namespace WPFExcelReport
             catch (Exception e)
             {
                 Tracer.Error(e.StackTrace, e);
+                throw;
             }
         }
         //存储结存数据
         public void SaveAsInv()
         {
+            // Before any query nothing is loaded or balanced, and the file would be rewritten empty.
+            if (InvDate == null)
+                return;
             DataRow dwNew = null;
             dwNew = tbWBDATINV.NewRow();
             bool flagUpdate = false;
@@ -447,6 +454,9 @@ namespace WPFExcelReport
 
             foreach (WBInventory wbinv in ListWBInventory)
             {
+                // Only the LASTINVDATE entries were rolled on to this month's end by BalanceQty.
+                if (wbinv.INVDATE != LASTINVDATE)
+                    continue;
                 flagUpdate = false;
                 var invList = from DataRow dwInv in tbWBDATINV.AsEnumerable()
                               where (dwInv["INVDATE"].ToString() == InvDate&&dwInv["ARTICLE"].ToString() == wbinv.Article && dwInv["WBBLO"].ToString() == wbinv.WBBLO && dwInv["WBBDPART"].ToString() == wbinv.WBBDPART)

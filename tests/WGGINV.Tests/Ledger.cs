@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Data.OracleClient;
 using System.IO;
@@ -23,10 +24,10 @@ namespace WGGINV.Tests
             proxy.GetDataSet(File.ReadAllText("schema.sql") + rows);
         }
 
-        // WGGINVData as WGGINV.SetUp joins it.
-        public WGGINVData Data()
+        // WGGINVData as WGGINV.SetUp joins it, or built from the global parameters as GenerateReport builds it.
+        public WGGINVData Data(bool globalParameters = false)
         {
-            WGGINVData data = new WGGINVData();
+            WGGINVData data = globalParameters ? new WGGINVData(new Dictionary<string, object>()) : new WGGINVData();
             data.OracleDB = new OracleConnection();
             data.proxy = proxy;
             return data;

@@ -19,12 +19,14 @@ INSERT INTO WBBEW VALUES ('R1','R','ART1','RED','01','L1',20261103,'10',20000,'B
             + "<WBBDPART>P1</WBBDPART><INVPCNUM>3</INVPCNUM><INVQTYMTR>100.5</INVQTYMTR></WBDATINV></NewDataSet>";
 
         // A row's ENDQTY is the next row's STARTQTY for the same article and part.
-        [Fact]
-        public void QueryBalancesTheMonthFromTheStoredBalance()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void QueryBalancesTheMonthFromTheStoredBalance(bool globalParameters)
         {
             Ledger ledger = new Ledger(Rows, October);
 
-            DataSet result = ledger.Data().BuildWBBST(Ledger.Month("202611", "202610", "20261130"));
+            DataSet result = ledger.Data(globalParameters).BuildWBBST(Ledger.Month("202611", "202610", "20261130"));
 
             var rows = result.Tables["WBBEW"].Rows.Cast<DataRow>().Select(dw => string.Join("|",
                 new[] { "ARTICLE", "WBEWBUCHDAT", "WBEWBS", "FUNCTION", "WBBDPART", "WBEWMTR", "PCNUM", "STARTQTY", "ENDQTY", "STARTPCNUM", "ENDPCNUM" }
@@ -35,6 +37,19 @@ INSERT INTO WBBEW VALUES ('R1','R','ART1','RED','01','L1',20261103,'10',20000,'B
                 "ART2-BLUE-02|20261105|13|产品汇报录入|P2|13|1|0|13|0|1",
                 "ART2-BLUE-02|20261120|36|生产消耗|P2|-3|-1|13|10|1|0" }, rows);
             Assert.Single(result.Tables["WBDATINV"].Rows);
+        }
+
+        // Lot L9 of ART1's part P1 starts from nothing, not from lot L1's balance; 41 adds, 42 takes away.
+        [Fact]
+        public void EachLotHasItsOwnBalanceAndEachCodeItsDirection()
+        {
+            Ledger ledger = new Ledger(Rows + @"INSERT INTO WBBST VALUES ('R9','R','ART1','RED','01','L9','P1',3000);
+INSERT INTO WBBEW VALUES ('R9','R','ART1','RED','01','L9',20261104,'41',5000,'B8'), ('R9','R','ART1','RED','01','L9',20261106,'42',2000,'B9');", October);
+
+            DataSet result = ledger.Data().BuildWBBST(Ledger.Month("202611", "202610", "20261130"));
+
+            Assert.Equal(new[] { "0|5", "5|3" }, result.Tables["WBBEW"].Rows.Cast<DataRow>()
+                .Where(dw => dw["WBEWLO"].ToString() == "L9").Select(dw => dw["STARTQTY"] + "|" + dw["ENDQTY"]));
         }
     }
 }
