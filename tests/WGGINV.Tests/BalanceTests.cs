@@ -7,7 +7,7 @@ namespace WGGINV.Tests
 {
     public class BalanceTests
     {
-        // The stored balances of a month, a line per article and part.
+        // The stored balances of a month, a line per article, lot and part.
         static string[] Stored(string invDate)
         {
             DataSet ds = new DataSet();

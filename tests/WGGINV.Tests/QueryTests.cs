@@ -18,7 +18,7 @@ INSERT INTO WBBEW VALUES ('R1','R','ART1','RED','01','L1',20261103,'10',20000,'B
         public const string October = "<NewDataSet><WBDATINV><INVDATE>202610</INVDATE><WBBLO>L1</WBBLO><ARTICLE>ART1-RED-01</ARTICLE>"
             + "<WBBDPART>P1</WBBDPART><INVPCNUM>3</INVPCNUM><INVQTYMTR>100.5</INVQTYMTR></WBDATINV></NewDataSet>";
 
-        // A row's ENDQTY is the next row's STARTQTY for the same article and part.
+        // A row's ENDQTY is the next row's STARTQTY for the same article, lot and part.
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
