@@ -137,15 +137,12 @@ namespace WPFExcelReport
         {
             DataSet dsResult = new DataSet();
             DataSet dsTemp = new DataSet();
-            DataSet dsTempPO = new DataSet();
-            DataSet dsTempOrderItem = new DataSet();
             DataTable tb = null;
 
             try
             {
     
   
-                string strSQL;
 
                 string start_date = dwABPOS["WBSRTDATE"].ToString().Trim().Replace("'", "''");
                 string end_date = dwABPOS["WBENTDATE"].ToString().Trim().Replace("'", "''");
@@ -162,31 +159,9 @@ namespace WPFExcelReport
                     tb.TableName = "WBBEW";
                     base.SetDefault(tb);
                    
-                    string bs="";
-                   string old_id = "";
-                    var old_wbewstknr="";
-                    decimal old_length = 0;
-                    decimal lengthy=0 ;
-                    string lot = "";
-                    string query_machine = "";
-                    string WBEWBS="";
                     string Article="";
                     string WBBDPART = "";
                  
-                   decimal lastlength;
-                    double StartQty=0;
-                    double EndQty=0;
-                    double WBEWMTR=0;
-
-                    int StartPcNum = 0;
-                    int EndPcNum = 0;
-                    int PCNUM = 0;
-                   string lastWBEWBS="";
-                   string lastLot = "";
-                   string WBEWBUCHDAT="";
-                   double last_weight;
-                   string BaleNo = "";
-                   double InvQtyMtr;
                     // Rows are processed in SQL order (article, booking date, document), so each
                     // row's start quantity is the previous row's end quantity for the same
                     // article, lot and part.
@@ -257,10 +232,7 @@ namespace WPFExcelReport
            string Article = dwWBBEW["ARTICLE"].ToString().Trim();
            string WBBLO = dwWBBEW["WBEWLO"].ToString().Trim();
            string WBBDPART = dwWBBEW["WBBDPART"].ToString().Trim();
-           double lastQtyMtr = 0;
            double qtyMtr = 0;
-           double wbewmtr = 0;
-           int lastPcNum = 0;
            int pcNum = 0;
 
            WBInventory currentInv = null;
