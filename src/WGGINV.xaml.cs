@@ -104,9 +104,9 @@ namespace WPFExcelReport
                 // rows in the shared dataset.
                 setUI.Clear();
                 setUI.AcceptChanges();
-                String YEAR = txtYEAR.Text.ToString();
-                String MONTH = m_Data.Right("00" + txtMONTH.Text.ToString(), 2);
-                String DAY = m_Data.Right("00" + txtDAY.Text.ToString(), 2);
+                String YEAR = txtYEAR.Text;
+                String MONTH = m_Data.Right("00" + txtMONTH.Text, 2);
+                String DAY = m_Data.Right("00" + txtDAY.Text, 2);
                 // The day field is always overridden to "01", so the period start is always the
                 // first of the month whatever the user typed in txtDAY.
                 DAY = "01";
@@ -124,7 +124,7 @@ namespace WPFExcelReport
                     iLASTYEAR = iLASTYEAR - 1;
                 }
 
-                String WBSRTDATE = YEAR + m_Data.Right("00" + MONTH, 2) + m_Data.Right("00" + DAY.ToString(), 2);
+                String WBSRTDATE = YEAR + m_Data.Right("00" + MONTH, 2) + m_Data.Right("00" + DAY, 2);
                 // The period end is the last calendar day of the chosen month, e.g. 2024-02 gives
                 // 29 and WBENTDATE "20240229", 2023-02 gives "20230228".
                 iCURDAY = DateTime.DaysInMonth(iCURYEAR, iCURMONTH);

@@ -340,13 +340,11 @@ namespace WPFExcelReport
                         // enumerating the query would change the table under it.
                         foreach (DataRow dwTemp in invLast)
                         {
-                            dwINVGRP = dwTemp;
-                            dwRemoveList.Add(dwINVGRP);
+                            dwRemoveList.Add(dwTemp);
                         }
                         foreach (DataRow dwTemp in dwRemoveList)
                         {
-                            dwINVGRP = dwTemp;
-                            dwINVGRP.Delete();
+                            dwTemp.Delete();
                         }
                         tbWBDATINV.AcceptChanges();
                     }
